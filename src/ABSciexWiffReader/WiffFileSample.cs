@@ -1,0 +1,72 @@
+namespace ABSciexWiffReader
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Globalization;
+  using System.IO;
+  using System.Text.RegularExpressions;
+  using WcfRawDataReaderClient;
+
+  public class WiffFileSamples
+  {
+    private const string sampleGroup = "sampleGroup";
+    private const string extensionGroup = "extensionGroup";
+
+    public string FileName { get; private set; }
+
+    public int SampleIndex { get; private set; }
+
+    public WiffFileSamples(string fileName, int sampleIndex)
+    {
+      FileName = fileName;
+      SampleIndex = sampleIndex;
+    }
+
+    public static WiffFileSamples FromDecoratedName(string decoratedSampleName)
+    {
+      string sampleName;
+      int sampleNumber;
+
+      var extension = Path.GetExtension(decoratedSampleName);
+      var regex = String.Format(CultureInfo.InvariantCulture, @"\._Sample(?<{0}>[0-9]+)_(?<{1}>[\w]+)$", sampleGroup, extensionGroup);
+      var compiledRegex = new Regex(regex, RegexOptions.Compiled);
+
+      var match = compiledRegex.Match(extension);
+
+      if (match.Success)
+      {
+        var sampleGroupName = match.Groups[sampleGroup].Value;
+        sampleNumber = int.Parse(sampleGroupName);
+        var extensionGroupName = "." + match.Groups[extensionGroup].Value;
+
+        var sampleNumberText = SampleTag(sampleNumber) + ".";
+        sampleName = Path.ChangeExtension(decoratedSampleName.Replace(sampleNumberText, "."), extensionGroupName);
+      }
+      else
+      {
+        sampleName = decoratedSampleName;
+        sampleNumber = 0;
+      }
+
+      return new WiffFileSamples(sampleName, sampleNumber);
+    }
+
+    public IDictionary<string, object> ImportedFile()
+    {
+      var directoryName = Path.GetDirectoryName(FileName);
+      var fileName = Path.GetFileNameWithoutExtension(FileName);
+      var extension = Path.GetExtension(FileName);
+
+      extension = extension.Replace(".", "." + SampleTag(SampleIndex) + "_");
+
+      var decoratedFileName = Path.Combine(directoryName, fileName + SampleTag(SampleIndex) + extension);
+
+      return ImportExportHelper.ImportedFile(decoratedFileName, string.Empty, new byte[0]);
+    }
+
+    private static string SampleTag(int sampleIndex)
+    {
+      return "_Sample" + sampleIndex;
+    }
+  }
+}
