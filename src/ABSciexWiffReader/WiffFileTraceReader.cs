@@ -64,6 +64,7 @@ namespace ABSciexWiffReader
         experiments =
           Enumerable.Range(0, msSample.ExperimentCount)
             .Select(e => CreateExperiment(msSample, e))
+            .Where(e => e.ScanCount > 0)
             .ToList();
 
         scanCount = experiments.Sum(e => e.ScanCount);

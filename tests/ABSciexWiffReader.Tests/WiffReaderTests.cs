@@ -45,7 +45,8 @@ namespace ABSciexWiffReader.Tests
       var file = Wiff(Sample("Run",
         Experiment("MS", "Positive", Scan(0.5, true, 0, 100.5), Scan(1.5, true, 0), Scan(2.5, true, 0, 300.5, 301.5)),
         Experiment("Product", "Positive", Scan(1.0, false, 200.25, 50.5)),
-        Experiment("MRM", "Positive", Scan(0.2, true, 0, 80.5))));
+        Experiment("MRM", "Positive", Scan(0.2, true, 0, 80.5)),
+        Experiment("MS", "Positive")));
       var reader = new LcmsWiffReaderApi();
       var sample = Assert.Single(reader.Samples(file));
 
