@@ -23,7 +23,7 @@ namespace ABSciexWiffReader
 
     protected override WiffFileTraceReader CreateTraceReader(string fileName, byte[] parameters)
     {
-      var wiffSample = WiffFileSamples.FromDecoratedName(fileName);
+      var wiffSample = WiffFileSample.FromDecoratedName(fileName);
       return new WiffFileTraceReader(wiffSample);
     }
 
@@ -35,20 +35,20 @@ namespace ABSciexWiffReader
       if (sampleCount == 1)
         return base.CreateSample(fileName);
       
-      return Enumerable.Range(0, sampleCount).Select(i => new WiffFileSamples(fileName, i).ImportedFile());
+      return Enumerable.Range(0, sampleCount).Select(i => new WiffFileSample(fileName, i).ImportedFile());
     }
 
     public override IEnumerable<Stream> Streams(string fileName)
     {
-      var decompose = WiffFileSamples.FromDecoratedName(fileName);
+      var wiffSample = WiffFileSample.FromDecoratedName(fileName);
 
-      var sampleName = WiffFileTraceReader.SampleNames(decompose.FileName).ElementAt(decompose.SampleIndex)
-                     + decompose.SampleIndex;
+      var sampleName = WiffFileTraceReader.SampleNames(wiffSample.FileName).ElementAt(wiffSample.SampleIndex)
+                     + wiffSample.SampleIndex;
 
       var sampleNameBytes = Encoding.Default.GetBytes(sampleName);
 
       var sampleNameStream = new MemoryStream(sampleNameBytes);
-      var streams = base.Streams(decompose.FileName).ToList();
+      var streams = base.Streams(wiffSample.FileName).ToList();
       streams.Add(sampleNameStream);
 
       return streams;

@@ -7,7 +7,7 @@ namespace ABSciexWiffReader
   using System.Text.RegularExpressions;
   using WcfRawDataReaderClient;
 
-  public class WiffFileSamples
+  public class WiffFileSample
   {
     private const string sampleGroup = "sampleGroup";
     private const string extensionGroup = "extensionGroup";
@@ -16,13 +16,13 @@ namespace ABSciexWiffReader
 
     public int SampleIndex { get; private set; }
 
-    public WiffFileSamples(string fileName, int sampleIndex)
+    public WiffFileSample(string fileName, int sampleIndex)
     {
       FileName = fileName;
       SampleIndex = sampleIndex;
     }
 
-    public static WiffFileSamples FromDecoratedName(string decoratedSampleName)
+    public static WiffFileSample FromDecoratedName(string decoratedSampleName)
     {
       string sampleName;
       int sampleNumber;
@@ -48,7 +48,7 @@ namespace ABSciexWiffReader
         sampleNumber = 0;
       }
 
-      return new WiffFileSamples(sampleName, sampleNumber);
+      return new WiffFileSample(sampleName, sampleNumber);
     }
 
     public IDictionary<string, object> ImportedFile()

@@ -51,7 +51,7 @@ namespace ABSciexWiffReader
       }
     }
 
-    public WiffFileTraceReader(WiffFileSamples wiffFileSample)
+    public WiffFileTraceReader(WiffFileSample wiffFileSample)
     {
       dataProvider = new AnalystWiffDataProvider();
 
