@@ -23,20 +23,18 @@ namespace ABSciexWiffReader
       if (ions.Length == 0)
         return null;
 
-      var retentionTime = CurrentScanRetentionTime;
       var mode = CurrentSpectrum.Info.CentroidMode ? ProfiledOrCentroided.Centroided : ProfiledOrCentroided.Profiled;
-      var polarity = ConvetPolarityType(Experiment.Details.Polarity);
+      var polarity = ConvertPolarityType(Experiment.Details.Polarity);
       var precursorMz = CurrentSpectrumPrecursorMz();
-      var scanNumber = nextScanNumber;
 
-      var scanDescription = new ScanDescription(retentionTime, scanNumber, msOrder: 0, precursorMZ: precursorMz, profiledOrCentroid: mode, polarity: polarity, percentComplete: -1);
+      var scanDescription = new ScanDescription(CurrentScanRetentionTime, nextScanNumber, msOrder: 0, precursorMZ: precursorMz, profiledOrCentroid: mode, polarity: polarity, percentComplete: -1);
 
       return new SingleBinScanData(ions.Select(i => (float)i).ToArray(), intensities.Select(i => (float)i).ToArray(), scanDescription);
     }
 
     protected abstract double CurrentSpectrumPrecursorMz();
 
-    private static Nonlinear.RawDataReader.Interfaces.Polarity ConvetPolarityType(MSExperimentInfo.PolarityEnum polarity)
+    private static Nonlinear.RawDataReader.Interfaces.Polarity ConvertPolarityType(MSExperimentInfo.PolarityEnum polarity)
     {
       switch (polarity)
       {
