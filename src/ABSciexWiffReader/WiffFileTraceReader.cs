@@ -56,8 +56,8 @@ namespace ABSciexWiffReader
       dataProvider = new AnalystWiffDataProvider();
 
       try
-            {
-              var batch = AnalystDataProviderFactory.CreateBatch(wiffFileSample.FileName, dataProvider);
+      {
+        var batch = AnalystDataProviderFactory.CreateBatch(wiffFileSample.FileName, dataProvider);
         var sample = batch.GetSample(wiffFileSample.SampleIndex);
 
         var msSample = sample.MassSpectrometerSample;
@@ -79,18 +79,18 @@ namespace ABSciexWiffReader
 
     private static AbSciexExperiment CreateExperiment(MassSpectrometerSample msSample, int experimentNumber)
     {
-      var variableExperiment = msSample.GetMSExperiment(experimentNumber);
-      switch (variableExperiment.Details.ExperimentType)
+      var experiment = msSample.GetMSExperiment(experimentNumber);
+      switch (experiment.Details.ExperimentType)
       {
         case (ExperimentType.MS):
         case (ExperimentType.Precursor):
         case (ExperimentType.NeutralGainOrLoss):
-          return new MsAbSciexExperiment(variableExperiment);
+          return new MsAbSciexExperiment(experiment);
         case (ExperimentType.Product):
-          return new MsmsAbSciexExperiment(variableExperiment);
+          return new MsmsAbSciexExperiment(experiment);
         case (ExperimentType.SIM):
         case (ExperimentType.MRM):
-          return new IgnoreAbSciexExperiment(variableExperiment);
+          return new IgnoreAbSciexExperiment(experiment);
         default:
           throw new InvalidOperationException("Unknown experiment type");
       }
