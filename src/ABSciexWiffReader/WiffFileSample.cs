@@ -24,7 +24,7 @@ namespace ABSciexWiffReader
 
     public static WiffFileSample FromDecoratedName(string decoratedSampleName)
     {
-      string sampleName;
+      string fileName;
       int sampleNumber;
 
       var extension = Path.GetExtension(decoratedSampleName);
@@ -40,15 +40,15 @@ namespace ABSciexWiffReader
         var extensionGroupName = "." + match.Groups[extensionGroup].Value;
 
         var sampleNumberText = SampleTag(sampleNumber) + ".";
-        sampleName = Path.ChangeExtension(decoratedSampleName.Replace(sampleNumberText, "."), extensionGroupName);
+        fileName = Path.ChangeExtension(decoratedSampleName.Replace(sampleNumberText, "."), extensionGroupName);
       }
       else
       {
-        sampleName = decoratedSampleName;
+        fileName = decoratedSampleName;
         sampleNumber = 0;
       }
 
-      return new WiffFileSample(sampleName, sampleNumber);
+      return new WiffFileSample(fileName, sampleNumber);
     }
 
     public IDictionary<string, object> ImportedFile()
